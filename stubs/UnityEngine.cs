@@ -1,0 +1,236 @@
+// A plain stand-in for the Unity engine, not the engine: it draws and plays nothing. It holds only the members
+// that src/ and the start call, and the engine's own part of running Start, Update and coroutines frame by frame.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+
+namespace UnityEngine {
+	public class SerializeField : Attribute {
+	}
+
+	public static class Application {
+		public static string persistentDataPath;
+		public static string streamingAssetsPath;
+	}
+
+	public static class Debug {
+		public static void Log(object message) {
+			Console.WriteLine(message);
+		}
+	}
+
+	public class GameObject {
+		private readonly List<Component> components = new List<Component>();
+
+		public GameObject() {
+			AddComponent<Transform>();
+		}
+
+		public Transform transform => GetComponent<Transform>();
+
+		public T AddComponent<T>() where T : Component, new() {
+			T component = new T { gameObject = this };
+			components.Add(component);
+			(component as MonoBehaviour)?.Load();
+			return component;
+		}
+
+		public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
+	}
+
+	public class Component {
+		public GameObject gameObject;
+
+		public Transform transform => gameObject.transform;
+
+		public T GetComponent<T>() => gameObject.GetComponent<T>();
+	}
+
+	public class Transform : Component {
+	}
+
+	/// <summary>
+	/// As in the engine, each behaviour's Start runs once before its first Update, then Update every frame, in the
+	/// order in which the behaviours were added.
+	/// </summary>
+	public class MonoBehaviour : Component {
+		private static readonly List<MonoBehaviour> scene = new List<MonoBehaviour>();
+		private static List<IEnumerator> waiting = new List<IEnumerator>();
+		private bool started;
+
+		public static void RunFrame() {
+			foreach (MonoBehaviour behaviour in scene.ToArray()) {
+				if (!behaviour.started) {
+					behaviour.started = true;
+					behaviour.Call("Start");
+				}
+			}
+			foreach (MonoBehaviour behaviour in scene.ToArray()) {
+				behaviour.Call("Update");
+			}
+			List<IEnumerator> resumed = waiting;
+			waiting = new List<IEnumerator>();
+			resumed.ForEach(Run);
+		}
+
+		internal static void Unload() {
+			scene.Clear();
+			waiting.Clear();
+		}
+
+		internal void Load() {
+			scene.Add(this);
+		}
+
+		private void Call(string name) {
+			GetType().GetMethod(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic)?.Invoke(this, null);
+		}
+
+		/// <summary>
+		/// Runs the routine up to its first yield that must wait: a loaded WWW does not, anything else waits for the
+		/// next frame.
+		/// </summary>
+		private static void Run(IEnumerator routine) {
+			while (routine.MoveNext()) {
+				if (!(routine.Current is WWW)) {
+					waiting.Add(routine);
+					return;
+				}
+			}
+		}
+
+		public void StartCoroutine(IEnumerator routine) {
+			Run(routine);
+		}
+
+		public static void print(object message) {
+			Debug.Log(message);
+		}
+	}
+
+	/// <summary>
+	/// Loads at once: a plain path or a file URL from disk, anything else through WebClient.
+	/// </summary>
+	public class WWW : IDisposable {
+		private readonly string url;
+		public readonly byte[] bytes;
+
+		public WWW(string url) {
+			this.url = url;
+			bytes = url.StartsWith("http://") || url.StartsWith("https://") ? new WebClient().DownloadData(url) : File.ReadAllBytes(url.StartsWith("file://") ? new Uri(url).LocalPath : url);
+		}
+
+		/// <summary>
+		/// The size comes from the PNG header.
+		/// </summary>
+		public Texture2D texture => new Texture2D(BigEndian(16), BigEndian(20));
+
+		private int BigEndian(int at) => bytes[at] << 24 | bytes[at + 1] << 16 | bytes[at + 2] << 8 | bytes[at + 3];
+
+		/// <summary>
+		/// The length is the data size over the byte rate of the WAV header.
+		/// </summary>
+		public AudioClip GetAudioClip() => new AudioClip { name = url, length = BitConverter.ToInt32(bytes, 40) / (float)BitConverter.ToInt32(bytes, 28) };
+
+		public void Dispose() {
+		}
+	}
+
+	public class WaitForSecondsRealtime {
+		public WaitForSecondsRealtime(float seconds) {
+		}
+	}
+
+	public class Texture2D {
+		public int width;
+		public int height;
+
+		public Texture2D(int width, int height) {
+			this.width = width;
+			this.height = height;
+		}
+	}
+
+	public struct Vector2 {
+		public Vector2(float x, float y) {
+		}
+	}
+
+	public struct Rect {
+		public float width;
+		public float height;
+
+		public Rect(float x, float y, float width, float height) {
+			this.width = width;
+			this.height = height;
+		}
+	}
+
+	public class Sprite {
+		public Rect rect;
+
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { rect = rect };
+	}
+
+	public class AudioClip {
+		public string name;
+		public float length;
+	}
+
+	/// <summary>
+	/// Plays no sound: Play marks the clip as playing and logs it.
+	/// </summary>
+	public class AudioSource : Component {
+		public AudioClip clip;
+		public bool isPlaying;
+
+		public void Play() {
+			isPlaying = true;
+			Debug.Log("Playing " + clip.name + " (" + clip.length + " s)");
+		}
+	}
+}
+
+namespace UnityEngine.UI {
+	public class Button : MonoBehaviour {
+		public readonly ButtonClickedEvent onClick = new ButtonClickedEvent();
+
+		public class ButtonClickedEvent {
+			private Action listeners;
+
+			public void AddListener(Action call) {
+				listeners += call;
+			}
+
+			public void Invoke() {
+				listeners?.Invoke();
+			}
+		}
+	}
+
+	public class Image : MonoBehaviour {
+		public Sprite sprite;
+	}
+
+	public class Text : MonoBehaviour {
+		public string text;
+	}
+}
+
+namespace UnityEngine.SceneManagement {
+	public static class SceneManager {
+		/// <summary>
+		/// The build index last asked for, for the start to open; -1 when none is.
+		/// </summary>
+		public static int requested = -1;
+
+		public static void LoadScene(int sceneBuildIndex) {
+			MonoBehaviour.Unload();
+			requested = sceneBuildIndex;
+			Debug.Log("Scene " + sceneBuildIndex + " asked for");
+		}
+	}
+}
