@@ -20,11 +20,18 @@ public static class Program {
 		Application.streamingAssetsPath = "src/StreamingAssets";
 		Application.persistentDataPath = args.Length > 0 ? args[0] : Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "letters");
 		Directory.CreateDirectory(Application.persistentDataPath);
-		SceneManager.LoadScene(0);
-		Input("1");
+		OpenMenu();
 		for (string line; (line = Console.ReadLine()) != null;) {
 			Input(line.Trim());
 		}
+	}
+
+	/// <summary>
+	/// Asks for the menu, opens it and runs its first frame.
+	/// </summary>
+	public static void OpenMenu() {
+		SceneManager.LoadScene(0);
+		Input("1");
 	}
 
 	/// <summary>

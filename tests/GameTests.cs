@@ -20,9 +20,7 @@ public class GameTests : IDisposable {
 		Application.streamingAssetsPath = Directory.CreateDirectory(Path.Combine(folder, "streaming")).FullName;
 		Application.persistentDataPath = Directory.CreateDirectory(Path.Combine(folder, "persistent")).FullName;
 		Console.SetOut(log);
-		// As the start does: open the menu and run its first frame.
-		SceneManager.LoadScene(0);
-		Program.Input("1");
+		Program.OpenMenu();
 	}
 
 	public void Dispose() {
