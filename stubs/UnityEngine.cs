@@ -59,21 +59,24 @@ namespace UnityEngine {
 	/// </summary>
 	public class MonoBehaviour : Component {
 		private static readonly List<MonoBehaviour> scene = new List<MonoBehaviour>();
-		private static List<IEnumerator> waiting = new List<IEnumerator>();
+		private static List<Coroutine> waiting = new List<Coroutine>();
 		private bool started;
 
 		public static void RunFrame() {
 			foreach (MonoBehaviour behaviour in scene.ToArray()) {
 				if (!behaviour.started) {
 					behaviour.started = true;
-					behaviour.Call("Start");
+					// A Start that returns IEnumerator runs as a coroutine.
+					if (behaviour.Call("Start") is IEnumerator routine) {
+						behaviour.StartCoroutine(routine);
+					}
 				}
 			}
 			foreach (MonoBehaviour behaviour in scene.ToArray()) {
 				behaviour.Call("Update");
 			}
-			List<IEnumerator> resumed = waiting;
-			waiting = new List<IEnumerator>();
+			List<Coroutine> resumed = waiting;
+			waiting = new List<Coroutine>();
 			resumed.ForEach(Run);
 		}
 
@@ -82,29 +85,38 @@ namespace UnityEngine {
 			waiting.Clear();
 		}
 
+		/// <summary>
+		/// As in the engine, Awake runs as soon as the behaviour is added.
+		/// </summary>
 		internal void Load() {
 			scene.Add(this);
+			Call("Awake");
 		}
 
-		private void Call(string name) {
-			GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(this, null);
-		}
+		private object Call(string name) => GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(this, null);
 
 		/// <summary>
-		/// Runs the routine up to its first yield that must wait: a loaded WWW does not, anything else waits for the
-		/// next frame.
+		/// Runs the routine up to its first yield that must wait: a loaded WWW does not, a coroutine that has not ended
+		/// waits for its end, anything else waits for the next frame.
 		/// </summary>
-		private static void Run(IEnumerator routine) {
-			while (routine.MoveNext()) {
-				if (!(routine.Current is WWW)) {
-					waiting.Add(routine);
+		private static void Run(Coroutine coroutine) {
+			if ((coroutine.routine.Current as Coroutine)?.done == false) {
+				waiting.Add(coroutine);
+				return;
+			}
+			while (coroutine.routine.MoveNext()) {
+				if (!(coroutine.routine.Current is WWW)) {
+					waiting.Add(coroutine);
 					return;
 				}
 			}
+			coroutine.done = true;
 		}
 
-		public void StartCoroutine(IEnumerator routine) {
-			Run(routine);
+		public Coroutine StartCoroutine(IEnumerator routine) {
+			Coroutine coroutine = new Coroutine { routine = routine };
+			Run(coroutine);
+			return coroutine;
 		}
 
 		public static void print(object message) {
@@ -112,16 +124,27 @@ namespace UnityEngine {
 		}
 	}
 
+	public class Coroutine {
+		internal IEnumerator routine;
+		internal bool done;
+	}
+
 	/// <summary>
-	/// Loads at once: a plain path or a file URL from disk, anything else through WebClient.
+	/// Loads at once: a plain path or a file URL from disk, anything else through WebClient. A failure leaves no bytes
+	/// and its message in error.
 	/// </summary>
 	public class WWW : IDisposable {
 		private readonly string url;
-		public readonly byte[] bytes;
+		public readonly byte[] bytes = new byte[0];
+		public readonly string error;
 
 		public WWW(string url) {
 			this.url = url;
-			bytes = url.StartsWith("http://") || url.StartsWith("https://") ? new WebClient().DownloadData(url) : File.ReadAllBytes(url.StartsWith("file://") ? new Uri(url).LocalPath : url);
+			try {
+				bytes = url.StartsWith("http://") || url.StartsWith("https://") ? new WebClient().DownloadData(url) : File.ReadAllBytes(url.StartsWith("file://") ? new Uri(url).LocalPath : url);
+			} catch (Exception e) {
+				error = e.Message;
+			}
 		}
 
 		/// <summary>
