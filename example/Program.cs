@@ -77,9 +77,8 @@ public static class Program {
 			scene.AddComponent<text>().TextField = new GameObject().AddComponent<Text>();
 			scene.AddComponent<ImageHandler>().image = new GameObject().AddComponent<Image>();
 			scene.AddComponent<AudioSource>();
-			// Before level1, whose Start calls CreateLetter with the paths that ChooseLetter.Start sets.
-			scene.AddComponent<ChooseLetter>();
 			scene.AddComponent<level1>().button1 = AddButton("button1");
+			scene.AddComponent<ChooseLetter>();
 		}
 	}
 

@@ -19,16 +19,17 @@ public class ChooseLetter : MonoBehaviour {
 	private string lettersound;
 	public AudioSource source;
 	private ImageHandler imageHandler;
+	public Coroutine dbCopy;
 
-	public void Start() {
+	// Awake runs before any Start, so the paths are set before level1.Start asks for a letter.
+	public void Awake() {
 		dbFolder = Application.persistentDataPath + "/";
 		dbFile = Application.persistentDataPath + "/letters.db";
-		dbPath = "URI=file:" + Application.persistentDataPath + "/letters.db";
+		dbPath = "URI=file:" + Application.persistentDataPath + "/letters.db;FailIfMissing=True";
 		dbOldPath = Application.streamingAssetsPath + "/letters.db";
-		// Copies only on the first run. The copy finishes over later frames, not before Start
-		// returns.
+		// Copies only on the first run. The copy finishes over later frames; level1 waits for dbCopy.
 		if (!File.Exists(dbFile)) {
-			StartCoroutine(MoveDB());
+			dbCopy = StartCoroutine(MoveDB());
 		}
 	}
 
@@ -60,7 +61,10 @@ public class ChooseLetter : MonoBehaviour {
 			Debug.Log("Waiting For DB to Load");
 			yield return loadDB;
 			Debug.Log("Done Downloading DB");
-			File.WriteAllBytes(dbFile, loadDB.bytes);
+			// On an error no file is written, so the next run copies again.
+			if (loadDB.error == null) {
+				File.WriteAllBytes(dbFile, loadDB.bytes);
+			}
 			yield return new WaitForSecondsRealtime(5f);
 		}
 	}
@@ -100,13 +104,17 @@ public class ChooseLetter : MonoBehaviour {
 				command.CommandText = choicesQuery;
 				command.Parameters.Add(new SqliteParameter { ParameterName = "Count", Value = limit });
 				command.Parameters.Add(new SqliteParameter { ParameterName = "Filter", Value = filter });
-				SqliteDataReader reader = command.ExecuteReader();
-				while (reader.Read()) {
-					rowCount++;
+				using (SqliteDataReader reader = command.ExecuteReader()) {
+					while (reader.Read()) {
+						rowCount++;
+					}
 				}
 			}
 		}
 
+		if (rowCount == 0) {
+			return;
+		}
 		int[] rowIds = new int[rowCount];
 		System.Random random = new System.Random();
 		// For example, with 3 matching rows choice is 1 to 3, and rowIds[choice - 1] reads index 0
@@ -122,13 +130,14 @@ public class ChooseLetter : MonoBehaviour {
 				Debug.Log("The Command text is " + command.CommandText);
 				command.Parameters.Add(new SqliteParameter { ParameterName = "Count", Value = limit });
 				command.Parameters.Add(new SqliteParameter { ParameterName = "Filter", Value = filter });
-				SqliteDataReader reader = command.ExecuteReader();
-				int index = 0;
-				while (reader.Read()) {
-					// Column 0 holds the row id. Columns 1 to 3 hold the name, image URL and sound
-					// URL.
-					rowIds[index] = reader.GetInt32(0);
-					index++;
+				using (SqliteDataReader reader = command.ExecuteReader()) {
+					int index = 0;
+					while (reader.Read()) {
+						// Column 0 holds the row id. Columns 1 to 3 hold the name, image URL and sound
+						// URL.
+						rowIds[index] = reader.GetInt32(0);
+						index++;
+					}
 				}
 			}
 		}
@@ -142,15 +151,16 @@ public class ChooseLetter : MonoBehaviour {
 				Debug.Log("The Command text is " + command.CommandText);
 				command.Parameters.Add(new SqliteParameter { ParameterName = "Count", Value = limit });
 				command.Parameters.Add(new SqliteParameter { ParameterName = "RowId", Value = rowIds[choice - 1] });
-				SqliteDataReader reader = command.ExecuteReader();
-				while (reader.Read()) {
-					int letterId = reader.GetInt32(0);
-					string letterName = reader.GetString(1);
-					string imageUrl = reader.GetString(2);
-					string soundUrl = reader.GetString(3);
-					Debug.Log("The Letter is " + letterName + "|| The imgURL is " + imageUrl + "|| the soundURL is " + soundUrl + "|| The letter ID is " + letterId);
-					letterimage = imageUrl;
-					lettersound = soundUrl;
+				using (SqliteDataReader reader = command.ExecuteReader()) {
+					while (reader.Read()) {
+						int letterId = reader.GetInt32(0);
+						string letterName = reader.GetString(1);
+						string imageUrl = reader.GetString(2);
+						string soundUrl = reader.GetString(3);
+						Debug.Log("The Letter is " + letterName + "|| The imgURL is " + imageUrl + "|| the soundURL is " + soundUrl + "|| The letter ID is " + letterId);
+						letterimage = imageUrl;
+						lettersound = soundUrl;
+					}
 				}
 			}
 		}
@@ -169,9 +179,10 @@ public class ChooseLetter : MonoBehaviour {
 				Debug.Log("The Command text is " + command.CommandText);
 				command.Parameters.Add(new SqliteParameter { ParameterName = "Count", Value = limit });
 				command.Parameters.Add(new SqliteParameter { ParameterName = "Filter", Value = filter });
-				SqliteDataReader reader = command.ExecuteReader();
-				while (reader.Read()) {
-					return reader.GetString(1);
+				using (SqliteDataReader reader = command.ExecuteReader()) {
+					while (reader.Read()) {
+						return reader.GetString(1);
+					}
 				}
 			}
 		}

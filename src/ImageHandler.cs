@@ -13,10 +13,11 @@ public class ImageHandler : MonoBehaviour {
 	/// </summary>
 	public IEnumerator LoadImage(string loadedURL) {
 		Debug.Log(loadedURL);
-		Texture2D temp = new Texture2D(0,0);
-		WWW www = new WWW(loadedURL);
-		yield return www;
-		temp = www.texture;
+		Texture2D temp;
+		using (WWW www = new WWW(loadedURL)) {
+			yield return www;
+			temp = www.texture;
+		}
 		Sprite sprite = Sprite.Create(temp, new Rect(0, 0, temp.width, temp.height), new Vector2(.5f, .5f));
 		Transform thumb = image.transform;
 		thumb.GetComponent<Image>().sprite = sprite;

@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using System.Collections;
 
 public class level1 : MonoBehaviour
 {
@@ -8,11 +9,12 @@ public class level1 : MonoBehaviour
     private ChooseLetter chooseLetter;
 
 	/// <summary>
-	/// Shows a first letter at once. The button then picks a new one on each click.
+	/// Shows a first letter once the database is copied. The button then picks a new one on each click.
 	/// </summary>
-	void Start ()
+	IEnumerator Start ()
     {
         chooseLetter = GetComponent<ChooseLetter>();
+        yield return chooseLetter.dbCopy;
         GetComponent<ChooseLetter>().CreateLetter();
         button1.onClick.AddListener(() => { chooseLetter.CreateLetter(); });
     }

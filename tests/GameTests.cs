@@ -90,11 +90,17 @@ public class GameTests : IDisposable {
 	}
 
 	[Fact]
-	public void ALetterIdWithNoRowGivesError() {
+	public void AFailedCopyWritesNoDatabase() {
+		Assert.ThrowsAny<Exception>(() => Program.Input("level1"));
+		Assert.False(File.Exists(Path.Combine(Application.persistentDataPath, "letters.db")));
+	}
+
+	[Fact]
+	public void ALetterIdWithNoRowGivesErrorAndALetterWithNoRowNoChoice() {
 		MakeDatabase("persistent", "B");
 		ChooseLetter chooseLetter = new GameObject().AddComponent<ChooseLetter>();
-		chooseLetter.Start();
 		Assert.Equal("error", chooseLetter.AccessDatabaseToGetLetter(10, "letterSelection", "letterID", 27));
+		chooseLetter.AccessDatabaseForLetterChoices(50, "letters", "Letter", "error", "rowID");
 	}
 
 	[Fact]
