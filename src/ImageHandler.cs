@@ -13,14 +13,13 @@ public class ImageHandler : MonoBehaviour {
 	/// </summary>
 	public IEnumerator LoadImage(string loadedURL) {
 		Debug.Log(loadedURL);
-		Texture2D temp;
+		Texture2D texture;
 		using (WWW www = new WWW(loadedURL)) {
 			yield return www;
-			temp = www.texture;
+			texture = www.texture;
 		}
-		Sprite sprite = Sprite.Create(temp, new Rect(0, 0, temp.width, temp.height), new Vector2(.5f, .5f));
-		Transform thumb = image.transform;
-		thumb.GetComponent<Image>().sprite = sprite;
+		Sprite sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(.5f, .5f));
+		image.transform.GetComponent<Image>().sprite = sprite;
 	}
 	private void Update() {
 	}
