@@ -21,7 +21,7 @@ public class levelSelect : MonoBehaviour
     }
     void Start ()
     {
-        this.level1.onClick.AddListener(() => { OnClick(1); });
+        level1.onClick.AddListener(() => { OnClick(1); });
         level2.onClick.AddListener(() => { OnClick(2); });
         level3.onClick.AddListener(() => { OnClick(3); });
         level4.onClick.AddListener(() => { OnClick(4); });
